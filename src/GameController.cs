@@ -407,9 +407,7 @@ public class GameController :  MonoBehaviour, LevelInfo
 			}
 			else if(i == 1)
 			{
-				// The time to die is parsed with Convert.ToInt32, so a fractional value in the
-				// level text fails to parse.
-				m_timeToDie = Convert.ToInt32(s);
+				m_timeToDie = (float)Convert.ToDouble(s);
 			}
 			else
 			{

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Overlay that resumes the paused game or menu and then destroys itself.
+/// Overlay that resumes the paused game, menu or leaderboard and then destroys itself.
 /// </summary>
 public class HelpScreenController : MonoBehaviour {
 	
@@ -14,8 +14,8 @@ public class HelpScreenController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Back resumes both controllers, whichever are present, so the overlay works over either
-		// scene.
+		// Back resumes the game, menu or leaderboard controller, whichever is present, so the overlay
+		// works over any of those scenes.
 		if(Input.GetKeyDown(KeyCode.Escape)) {
 			GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
 			if(gameController)
@@ -24,6 +24,10 @@ public class HelpScreenController : MonoBehaviour {
 			GameObject menuController = GameObject.FindGameObjectWithTag("MenuController");
 			if(menuController)
 				menuController.GetComponent<MenuController>().ContinueFromPausedState();
+			
+			GameObject leaderboardController = GameObject.FindGameObjectWithTag("LeaderboardController");
+			if(leaderboardController)
+				leaderboardController.GetComponent<LeaderboardController>().ContinueFromPausedState();
 		
 			// Return skips input handling on a frame when this object is already scheduled for
 			// destruction.
@@ -99,6 +103,10 @@ public class HelpScreenController : MonoBehaviour {
 						GameObject menuController = GameObject.FindGameObjectWithTag("MenuController");
 						if(menuController)
 							menuController.GetComponent<MenuController>().ContinueFromPausedState();
+						
+						GameObject leaderboardController = GameObject.FindGameObjectWithTag("LeaderboardController");
+						if(leaderboardController)
+							leaderboardController.GetComponent<LeaderboardController>().ContinueFromPausedState();
 					
 						// The short delay leaves the release and click sound a moment before the
 						// overlay goes.
