@@ -184,15 +184,15 @@ public static class Program
 		{
 			float half = start + d / 2.0f * Math.Min(i, steps) / steps;
 			TouchPhase phase = i == 0 ? TouchPhase.Began : (i > steps ? TouchPhase.Ended : TouchPhase.Moved);
-			Input.SetTouches(Finger(0, -half, phase), Finger(1, half, phase));
+			Input.SetTouches(Finger(-half, phase), Finger(half, phase));
 			Frame();
 		}
 		Input.SetTouches();
 	}
 
-	static Touch Finger(int id, float dx, TouchPhase phase)
+	static Touch Finger(float dx, TouchPhase phase)
 	{
-		return new Touch { fingerId = id, phase = phase, position = new Vector2(Screen.width / 2 + dx, Screen.height / 2) };
+		return new Touch { phase = phase, position = new Vector2(Screen.width / 2 + dx, Screen.height / 2) };
 	}
 
 	static void Type(string text)

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
 		Escape,
 		Menu
 	}
@@ -19,14 +18,12 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
 		Ended,
 		Canceled
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}

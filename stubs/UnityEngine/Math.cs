@@ -32,11 +32,6 @@ namespace UnityEngine
 		{
 			return new Vector2(v.x, v.y);
 		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
-		}
 	}
 
 	public struct Vector3
@@ -59,9 +54,7 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		public static float Distance(Vector3 a, Vector3 b)

@@ -74,7 +74,6 @@ namespace UnityEngine
 		public string tag { get { return m_gameObject.tag; } }
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Collider collider { get { return m_gameObject.collider; } }
-		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
 
 		public override string name
@@ -217,7 +216,7 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject(string name = "New Game Object")
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_transform = new Transform();
@@ -238,23 +237,23 @@ namespace UnityEngine
 			get { return m_active && (m_transform.m_parent == null || m_transform.m_parent.m_gameObject.activeInHierarchy); }
 		}
 
+		// Scripts that come into the active hierarchy wake (Awake once, OnEnable); those that leave it
+		// get OnDisable.
 		public void SetActive(bool value)
 		{
-			bool wasActive = activeInHierarchy;
+			MonoBehaviour[] behaviours = GetComponentsInChildren<MonoBehaviour>(true);
+			bool[] wasActive = Array.ConvertAll(behaviours, b => b.gameObject.activeInHierarchy);
 			m_active = value;
-			if (m_prefab || Engine.s_building || wasActive == activeInHierarchy)
+			for (int i = 0; i < behaviours.Length && !m_prefab && !Engine.s_building; i++)
 			{
-				return;
-			}
-			foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>(true))
-			{
-				if (value)
+				bool active = behaviours[i].gameObject.activeInHierarchy;
+				if (active && !wasActive[i])
 				{
-					behaviour.Wake();
+					behaviours[i].Wake();
 				}
-				else if (behaviour.m_awoken && behaviour.enabled)
+				else if (!active && wasActive[i] && behaviours[i].m_awoken && behaviours[i].enabled)
 				{
-					behaviour.Send("OnDisable");
+					behaviours[i].Send("OnDisable");
 				}
 			}
 		}
