@@ -54,10 +54,10 @@ public class BackWork : MonoBehaviour
             string fileContent = string.Empty;
 
             // Names are Resources paths without extension; a missing asset leaves textAsset null
-            // and the next line throws.
+            // and no reader, which the check below logs.
             TextAsset textAsset = (TextAsset)Resources.Load(atlasJSONs[k], typeof(TextAsset));
 
-            System.IO.StringReader reader = new System.IO.StringReader(textAsset.text);
+            System.IO.StringReader reader = textAsset == null ? null : new System.IO.StringReader(textAsset.text);
 
             if (reader == null)
             {

@@ -17,9 +17,9 @@ public class ButtonState : MonoBehaviour
     {
         if (m_texture1)
         {
-            // sharedMaterial changes the material asset itself, so every object sharing it changes
-            // texture too.
-            gameObject.renderer.sharedMaterial.mainTexture = m_texture1;
+            // material is this renderer's own copy, so buttons sharing a material asset keep their
+            // own texture.
+            gameObject.renderer.material.mainTexture = m_texture1;
         }
     }
 
@@ -31,7 +31,7 @@ public class ButtonState : MonoBehaviour
         // texture.
         if (!m_isToggle && m_texture2)
         {
-            gameObject.renderer.sharedMaterial.mainTexture = m_texture2; 
+            gameObject.renderer.material.mainTexture = m_texture2; 
         }
     }
 
@@ -41,7 +41,7 @@ public class ButtonState : MonoBehaviour
         {
             if (m_texture1)
             {
-                gameObject.renderer.sharedMaterial.mainTexture = m_texture1; 
+                gameObject.renderer.material.mainTexture = m_texture1; 
             }
         }
         else if(m_isToggle && m_bPressed)
@@ -60,11 +60,11 @@ public class ButtonState : MonoBehaviour
         // Any state other than 1 shows m_texture2.
         if (m_state == 1)
         {
-            gameObject.renderer.sharedMaterial.mainTexture = m_texture1;
+            gameObject.renderer.material.mainTexture = m_texture1;
         }
         else
         {
-            gameObject.renderer.sharedMaterial.mainTexture = m_texture2;
+            gameObject.renderer.material.mainTexture = m_texture2;
         }
     }
     

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class GameController :  MonoBehaviour, LevelInfo
 {
@@ -407,7 +408,7 @@ public class GameController :  MonoBehaviour, LevelInfo
 			}
 			else if(i == 1)
 			{
-				m_timeToDie = (float)Convert.ToDouble(s);
+				m_timeToDie = (float)Convert.ToDouble(s, CultureInfo.InvariantCulture);
 			}
 			else
 			{
@@ -419,10 +420,10 @@ public class GameController :  MonoBehaviour, LevelInfo
 				{
 					string elementTag = splits2[0];
 					Vector3 pos = Vector3.zero;
-					pos.x = (float)Convert.ToDouble(splits2[1]);
-					pos.y = (float)Convert.ToDouble(splits2[2]);
-					pos.z = (float)Convert.ToDouble(splits2[3]);
-					float angle = (float)Convert.ToDouble(splits2[4]);
+					pos.x = (float)Convert.ToDouble(splits2[1], CultureInfo.InvariantCulture);
+					pos.y = (float)Convert.ToDouble(splits2[2], CultureInfo.InvariantCulture);
+					pos.z = (float)Convert.ToDouble(splits2[3], CultureInfo.InvariantCulture);
+					float angle = (float)Convert.ToDouble(splits2[4], CultureInfo.InvariantCulture);
 					Debug.Log("elementTag = " + elementTag );
 
 					bool bVillain = false;
@@ -490,7 +491,7 @@ public class GameController :  MonoBehaviour, LevelInfo
 		if(theGameObj != null)
 		{
 			_data += string.Empty + m_numberOfSlingBallsToSave;
-			_data += "::" + m_timeToDie;
+			_data += "::" + m_timeToDie.ToString(CultureInfo.InvariantCulture);
 			
 			Transform[] trans = theGameObj.GetComponentsInChildren<Transform>();
 			// GetComponentsInChildren includes the container's own transform, which is skipped by
@@ -513,7 +514,7 @@ public class GameController :  MonoBehaviour, LevelInfo
 					_data += "::";
 				}
 				
-				_data += g.tag + "%" + g.transform.position.x + "%" + g.transform.position.y + "%" + g.transform.position.z + "%" + g.transform.rotation.z;
+				_data += g.tag + "%" + g.transform.position.x.ToString(CultureInfo.InvariantCulture) + "%" + g.transform.position.y.ToString(CultureInfo.InvariantCulture) + "%" + g.transform.position.z.ToString(CultureInfo.InvariantCulture) + "%" + g.transform.rotation.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		

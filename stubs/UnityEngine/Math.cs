@@ -2,6 +2,7 @@
 // RaycastHit): the members that the game's scripts call, with Unity's conventions (degrees, Euler
 // angles applied z, then x, then y). Not Unity's code.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -75,7 +76,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
+			return "(" + x.ToString("F2", CultureInfo.InvariantCulture) + ", " + y.ToString("F2", CultureInfo.InvariantCulture) + ", " + z.ToString("F2", CultureInfo.InvariantCulture) + ")";
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -220,6 +221,27 @@ public class GameTests
 			Assert.Contains("Villain(Clone) [Villain] (4.00, 4.00, 0.00)", shown);
 			Assert.Equal(3, shown.Split('\n').Count(line => line.StartsWith("  Hammer(Clone)")));
 			Assert.Equal(4.5f, Session.Find<HammerDragger>("Launcher").m_timeToDie);
+		}
+	}
+
+	[Fact]
+	public void LevelTextsAreReadAndWrittenWithADecimalPointUnderACommaLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (Session s = new Session())
+			{
+				s.Start("GamePlay");
+				Assert.Contains("Villain(Clone) [Villain] (4.00, 5.20, 0.00)", s.Run("show"));
+				s.Start("LevelEditor");
+				Assert.StartsWith("3::4.5::", s.Run("export").Trim().Split('\n').Last());
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 
