@@ -109,7 +109,7 @@ public class BackWork : MonoBehaviour
                             long h = (long)frameData["h"];
 
                             // A frame without a "frame" entry keeps the zero Rect.
-                            fileInfo.m_frame = new Rect((float)x, (float)y, (float)w, (float)h);
+                            fileInfo.m_frame = new Rect(x, y, w, h);
                         }
 
                         // Now add this fileinfo to atlas info
@@ -127,7 +127,7 @@ public class BackWork : MonoBehaviour
                         long w = (long) sizeData["w"];
                         long h = (long) sizeData["h"];
 
-                        atlasInfo.m_size = new Vector2((float) w, (float) h);
+                        atlasInfo.m_size = new Vector2(w, h);
                     }
                 }
 

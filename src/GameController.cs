@@ -75,7 +75,6 @@ public class GameController :  MonoBehaviour, LevelInfo
 	{
 		if(!m_bCreateLevel)
 		{
-			int Levelspack=PreviewLabs.PlayerPrefs.GetInt("LevelsPack",1);
 			m_currentLevel=PreviewLabs.PlayerPrefs.GetInt("CurrentLevel",1);
 			LoadLevel("Pack1/Level" + m_currentLevel);
 			m_levelTextMesh.text="Level:" + m_currentLevel;
@@ -141,9 +140,6 @@ public class GameController :  MonoBehaviour, LevelInfo
 		if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu))
 		{
 			m_bPause = true;
-			Vector3 dir = Camera.main.transform.position.normalized;
-			Vector3 spawn = Camera.main.transform.position - dir;
-			
 			GameObject g = null;
 			// The rating screen with ads is shown only when the ad list has entries. Both variants
 			// take their rotation from m_ratingScreenPrefab.
@@ -306,9 +302,6 @@ public class GameController :  MonoBehaviour, LevelInfo
 					if(info.transform.name == "PauseButton")
 					{
 						m_bPause = true;
-						
-						Vector3 dir = Camera.main.transform.position.normalized;
-						Vector3 spawn = Camera.main.transform.position - dir;
 						
 						GameObject g = (GameObject)GameObject.Instantiate(m_pauseScreenPrefab, Camera.main.transform.position, Camera.main.transform.rotation * m_pauseScreenPrefab.transform.rotation);
 						g.transform.Translate( 0.0f, 0.0f, 16.6f);
@@ -769,9 +762,6 @@ public class GameController :  MonoBehaviour, LevelInfo
 		PreviewLabs.PlayerPrefs.SetInt("CurrentStars", currentStars);
 		PreviewLabs.PlayerPrefs.Flush();
 		
-		Vector3 dir = Camera.main.transform.position.normalized;
-		Vector3 spawn = Camera.main.transform.position - dir;
-
 		GameObject g = (GameObject)GameObject.Instantiate(m_levelCompletedPrefab, Camera.main.transform.position, Camera.main.transform.rotation * m_levelCompletedPrefab.transform.rotation);
 		g.transform.Translate( 0.0f, 1.5f, 16.5f);
 		g.transform.parent = Camera.main.transform;

@@ -30,10 +30,10 @@ public class HammerDragger : MonoBehaviour {
 	/// </summary>
 	private bool m_bDisplayOnly = true;
 	private bool m_bReleased;
-	private Vector3[] m_linePoints = new Vector3[4]{new Vector3(0.0f, 0.0f, 0.0f),
-												     new Vector3(0.0f, 0.0f, 0.0f),
-													 new Vector3(0.0f, 0.0f, 0.0f),
-													 new Vector3(0.0f, 0.0f, 0.0f)
+	private Vector3[] m_linePoints = new Vector3[4]{Vector3.zero,
+												     Vector3.zero,
+													 Vector3.zero,
+													 Vector3.zero
 													 };
 	private float m_sphereColliderRadius;
 	
@@ -115,8 +115,6 @@ public class HammerDragger : MonoBehaviour {
         // Moves are ignored until a press has landed on a "HammerDragger" object; m_focusObj is
         // cleared again after each throw.
         if (m_focusObj) {
-			Vector3 targetpos=Camera.main.ScreenToWorldPoint(new Vector3(position.x,position.y,0.0f));
-		
 			m_MousePos = position; // mouse position on screen
 			// Screen z is the camera-to-launcher depth so the converted point lies on the
 			// launcher's own plane.
@@ -124,7 +122,6 @@ public class HammerDragger : MonoBehaviour {
 			m_MouseOffset = m_ScreenMouse-m_slingTiePoint1.transform.position;
 			
 			transform.position = new Vector3(m_ScreenMouse.x, m_ScreenMouse.y,transform.position.z);
-			float previousDist = m_Dist;
 			m_Dist=Vector2.Distance(new Vector2(transform.position.x,transform.position.y),new Vector2(m_slingTiePoint1.transform.position.x,m_slingTiePoint1.transform.position.y));
 			
 			// Receives the unclamped distance, so it can exceed m_Radius.
@@ -152,7 +149,7 @@ public class HammerDragger : MonoBehaviour {
 	{
 		if(m_tagBool) {
 			//get force value
-			float gamma=(float)Vector3.Distance(transform.position,m_slingTiePoint1.transform.position);
+			float gamma=Vector3.Distance(transform.position,m_slingTiePoint1.transform.position);
 			Vector3 direction=(m_slingTiePoint1.transform.position-transform.position);
 			Vector3 scaledDirection=direction*gamma*46.0f;
 			

@@ -121,7 +121,7 @@ public class HelpScreenController : MonoBehaviour {
 			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 			for (int i=0; i<buttons.Length; i++)
 			{
-				ButtonState button = buttons[i].GetComponent<ButtonState>() as ButtonState;
+				ButtonState button = buttons[i].GetComponent<ButtonState>();
 				if (button != null) 
 					button.TouchUp();
 			}	
@@ -133,7 +133,7 @@ public class HelpScreenController : MonoBehaviour {
 			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 			for (int i=0; i<buttons.Length; i++)
 			{
-				ButtonState button = buttons[i].GetComponent<ButtonState>() as ButtonState;
+				ButtonState button = buttons[i].GetComponent<ButtonState>();
 				if (button != null) 
 					button.TouchUp();
 			}	

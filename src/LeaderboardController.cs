@@ -277,7 +277,7 @@ public class LeaderboardController : MonoBehaviour {
 			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 			for (int i=0; i<buttons.Length; i++)
 			{
-				ButtonState button = buttons[i].GetComponent<ButtonState>() as ButtonState;
+				ButtonState button = buttons[i].GetComponent<ButtonState>();
 				if (button != null) 
 					button.TouchUp();
 			}	
@@ -289,7 +289,7 @@ public class LeaderboardController : MonoBehaviour {
 			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 			for (int i=0; i<buttons.Length; i++)
 			{
-				ButtonState button = buttons[i].GetComponent<ButtonState>() as ButtonState;
+				ButtonState button = buttons[i].GetComponent<ButtonState>();
 				if (button != null) 
 					button.TouchUp();
 			}	

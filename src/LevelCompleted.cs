@@ -95,7 +95,7 @@ public class LevelCompleted : MonoBehaviour {
 			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 			for (int i=0; i<buttons.Length; i++)
 			{
-				ButtonState button = buttons[i].GetComponent<ButtonState>() as ButtonState;
+				ButtonState button = buttons[i].GetComponent<ButtonState>();
 				if (button != null) 
 					button.TouchUp();
 			}	
@@ -107,7 +107,7 @@ public class LevelCompleted : MonoBehaviour {
 			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 			for (int i=0; i<buttons.Length; i++)
 			{
-				ButtonState button = buttons[i].GetComponent<ButtonState>() as ButtonState;
+				ButtonState button = buttons[i].GetComponent<ButtonState>();
 				if (button != null) 
 					button.TouchUp();
 			}	
