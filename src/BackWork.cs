@@ -141,7 +141,7 @@ public class BackWork : MonoBehaviour
     }
 
 
-    // Helper fucntions
+    // Helper functions
     public Vector2 GetMetaDataFor(string jsonFileName)
     {
         for (int i = 0; i < m_atlasDatas.Count; i++)

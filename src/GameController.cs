@@ -79,7 +79,7 @@ public class GameController :  MonoBehaviour, LevelInfo
 			LoadLevel("Pack1/Level" + m_currentLevel);
 			m_levelTextMesh.text="Level:" + m_currentLevel;
 			
-			m_CountryTextMesh.text=GetCountryCodeForLevel(m_currentLevel);
+			m_CountryTextMesh.text=GetPlaceNameForLevel(m_currentLevel);
 			
 		}
 		else
@@ -802,135 +802,135 @@ public class GameController :  MonoBehaviour, LevelInfo
 	/// <summary>
 	/// Maps levels 1 to 40 to a display name. Any other level returns an empty string.
 	/// </summary>
-	string GetCountryCodeForLevel(int Level)
+	string GetPlaceNameForLevel(int level)
 	{
-	string LaLongString="";
-		switch (Level) {
+	string placeName="";
+		switch (level) {
 		case 1:
-			LaLongString="Gujarat";
+			placeName="Gujarat";
 			break;
 		case 2:
-			LaLongString="Delhi";
+			placeName="Delhi";
 			break;
 		case 3:
-			LaLongString="Rajasthan";
+			placeName="Rajasthan";
 			break;
 		case 4:
-			LaLongString="Uttar Pradesh";
+			placeName="Uttar Pradesh";
 			break;
 		case 5:
-			LaLongString="Bihar";
+			placeName="Bihar";
 			break;
 		case 6:
-			LaLongString="Karnataka";
+			placeName="Karnataka";
 			break;
 		case 7:
-			LaLongString="Maharashtra";
+			placeName="Maharashtra";
 			break;
 		case 8:
-			LaLongString="Andra Pradesh";
+			placeName="Andra Pradesh";
 			break;
 		case 9:
-			LaLongString="Tamil Nadu";
+			placeName="Tamil Nadu";
 			break;
 		case 10:
-			LaLongString="Orissa";
+			placeName="Orissa";
 			break;
 		case 11:
-			LaLongString="Madhya Pradesh";
+			placeName="Madhya Pradesh";
 			break;
 		case 12:
-			LaLongString="Punjab";
+			placeName="Punjab";
 			break;
 		case 13:
-			LaLongString="Haryana";
+			placeName="Haryana";
 			break;
 		case 14:
-			LaLongString="Karnataka";
+			placeName="Karnataka";
 			break;
 		case 15:
-			LaLongString="Jharkhand";
+			placeName="Jharkhand";
 			break;
 		case 16:
-			LaLongString="West Bengal";
+			placeName="West Bengal";
 			break;
 		case 17:
-			LaLongString="Uttar Khand";
+			placeName="Uttar Khand";
 			break;
 		case 18:
-			LaLongString=" Kerala";
+			placeName=" Kerala";
 			break;
 		case 19:
-			LaLongString="J & K";
+			placeName="J & K";
 			break;
 		case 20:
-			LaLongString="Goa";
+			placeName="Goa";
 			break;
 		case 21:
-			LaLongString="Mizoram";
+			placeName="Mizoram";
 			break;
 		case 22:
-			LaLongString="Assam";
+			placeName="Assam";
 			break;
 		case 23:
-			LaLongString="Nagaland";
+			placeName="Nagaland";
 			break;
 		case 24:
-			LaLongString="Sikkim";
+			placeName="Sikkim";
 			break;
 		case 25:
-			LaLongString="Arunachal Pradesh";
+			placeName="Arunachal Pradesh";
 			break;
 		case 26:
-			LaLongString="Chhattisgarh";
+			placeName="Chhattisgarh";
 			break;
 		case 27:
-			LaLongString="Himachal Pradesh";
+			placeName="Himachal Pradesh";
 			break;
 		case 28:
-			LaLongString="Pondicherry";
+			placeName="Pondicherry";
 			break;
 		case 29:
-			LaLongString="Diu Daman";
+			placeName="Diu Daman";
 			break;
 		case 30:
-			LaLongString="Manipur";
+			placeName="Manipur";
 			break;
 		case 31:
-			LaLongString="Meghalaya";
+			placeName="Meghalaya";
 			break;
 		case 32:
-			LaLongString="Tripura";
+			placeName="Tripura";
 			break;
 		case 33:
-			LaLongString="Andaman and Nicobar";
+			placeName="Andaman and Nicobar";
 			break;
 		case 34:
-			LaLongString="Chandigarh";
+			placeName="Chandigarh";
 			break;
 		case 35:
-			LaLongString="Dadar and Nagar";
+			placeName="Dadar and Nagar";
 			break;
 		case 36:
-			LaLongString="Lakshadweep";
+			placeName="Lakshadweep";
 			break;
 		case 37:
-			LaLongString="Mumbai";
+			placeName="Mumbai";
 			break;
 		case 38:
-			LaLongString="Chennai";
+			placeName="Chennai";
 			break;
 		case 39:
-			LaLongString="Calcutta";
+			placeName="Calcutta";
 			break;
 		case 40:
-			LaLongString="Bengaluru";
+			placeName="Bengaluru";
 			break;
 		default:
 			break;
 
 		}
-		return LaLongString;
+		return placeName;
 	}
 
 }

@@ -20,7 +20,7 @@ public class HammerDragger : MonoBehaviour {
 	private Vector3 m_MousePos;
 	private Vector3 m_ScreenMouse;
 	private Vector3 m_MouseOffset;
-	private bool m_tagBool;
+	private bool m_bHoldingLauncher;
 	public GameObject m_focusObj;
 	private VectorLine m_line;
 	
@@ -104,7 +104,7 @@ public class HammerDragger : MonoBehaviour {
         if (Physics.Raycast(ray, out hit, 10000.0f)) {
         	Debug.Log("Hit into " + hit.transform.gameObject.tag);
 			if(hit.transform.gameObject.tag=="HammerDragger") {
-				m_tagBool=true;
+				m_bHoldingLauncher=true;
 				m_focusObj=hit.transform.gameObject;
 			}
         }
@@ -147,15 +147,15 @@ public class HammerDragger : MonoBehaviour {
 	
 	void TouchUpAt(Vector3 position) 
 	{
-		if(m_tagBool) {
+		if(m_bHoldingLauncher) {
 			//get force value
-			float gamma=Vector3.Distance(transform.position,m_slingTiePoint1.transform.position);
+			float dragDistance=Vector3.Distance(transform.position,m_slingTiePoint1.transform.position);
 			Vector3 direction=(m_slingTiePoint1.transform.position-transform.position);
-			Vector3 scaledDirection=direction*gamma*46.0f;
+			Vector3 scaledDirection=direction*dragDistance*46.0f;
 			
 			Vector.ZeroPointsInLine(m_line);
 			
-			m_tagBool=false;
+			m_bHoldingLauncher=false;
 			
 			// The launcher resets after m_timeToDie seconds, not when the thrown object comes to
 			// rest.

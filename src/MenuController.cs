@@ -214,7 +214,7 @@ public class MenuController : MonoBehaviour
                         Object.Instantiate(m_loadingScreenPrefab, m_loadingScreenPrefab.transform.position, m_loadingScreenPrefab.transform.rotation);
                         // The short delay lets the loading screen render one frame before the
                         // blocking scene load.
-                        Invoke("LaunchGamePlay", 0.2f);
+                        Invoke("LaunchLevelSelection", 0.2f);
                     }
 
 
@@ -290,7 +290,7 @@ public class MenuController : MonoBehaviour
         }
     }
 
-    void LaunchGamePlay()
+    void LaunchLevelSelection()
     {
         Application.LoadLevel("LevelSelection");
     }

@@ -114,7 +114,7 @@ public class ModeController : MonoBehaviour
                         PreviewLabs.PlayerPrefs.SetInt("selectedmode", 1);
                         PreviewLabs.PlayerPrefs.Flush();
                         Object.Instantiate(m_loadingScreenPrefab, m_loadingScreenPrefab.transform.position, m_loadingScreenPrefab.transform.rotation);
-                        Invoke("LaunchGamePlay", 0.2f);
+                        Invoke("LaunchLevelSelection", 0.2f);
                         // Returning skips the release loop, so the chosen button stays drawn as
                         // pressed under the loading screen.
                         return;
@@ -128,7 +128,7 @@ public class ModeController : MonoBehaviour
                         PreviewLabs.PlayerPrefs.SetInt("selectedmode", 2);
                         PreviewLabs.PlayerPrefs.Flush();
                         Object.Instantiate(m_loadingScreenPrefab, m_loadingScreenPrefab.transform.position, m_loadingScreenPrefab.transform.rotation);
-                        Invoke("LaunchGamePlay", 0.2f);
+                        Invoke("LaunchLevelSelection", 0.2f);
                         return;
                     }
             }
@@ -168,7 +168,7 @@ public class ModeController : MonoBehaviour
     /// <summary>
     /// Runs through Invoke so the loading screen appears before the scene switch.
     /// </summary>
-    void LaunchGamePlay()
+    void LaunchLevelSelection()
     {
         Application.LoadLevel("LevelSelection");
         // Destroyed explicitly in case this object is marked to survive scene loads.

@@ -55,21 +55,21 @@ public class Sling : MonoBehaviour
         m_currentForceApplied = force;
 
         // Started by name so it can be stopped with StopCoroutine by the same string.
-        StartCoroutine("LaunchHammer2");
+        StartCoroutine("SwingBackAndRelease");
     }
 
-    IEnumerator LaunchHammer2()
+    IEnumerator SwingBackAndRelease()
     {
-        float zTemp = m_hand.transform.rotation.eulerAngles.z;
+        float previousZ = m_hand.transform.rotation.eulerAngles.z;
         // Swings back toward 70 degrees at m_speedHammerReturn * 0.02 degrees per 0.02 s step.
         while(m_hand.transform.rotation.eulerAngles.z > 70)
         {
-            zTemp = m_hand.transform.rotation.eulerAngles.z;
+            previousZ = m_hand.transform.rotation.eulerAngles.z;
             m_hand.transform.rotation = Quaternion.Euler(0, 0, m_hand.transform.rotation.eulerAngles.z -  m_speedHammerReturn * 0.02f);
 
             // If z grew, the angle wrapped past 0 to about 360, so the loop stops instead of
             // spinning.
-            if (zTemp < m_hand.transform.rotation.eulerAngles.z)
+            if (previousZ < m_hand.transform.rotation.eulerAngles.z)
             {
                 break;
             }

@@ -24,7 +24,7 @@ public class SlingBall : MonoBehaviour
     private Vector3 m_MousePos;
     private Vector3 m_ScreenMouse; 
     private Vector3 m_MouseOffset;
-    private bool m_tagBool = false;
+    private bool m_bHoldingLauncher = false;
 
     public GameObject m_focusObj;
     private bool m_bReleased = false;
